@@ -449,7 +449,7 @@ namespace Ixlelin.UserPanel {
 			}
 
 			if (objEntity.LOGON_MD5 != _Entity.LOGON_MD5) {
-				_Entity.LOGON_MD5 = ZString.ComputeHash(ZString.ComputeHash(_Entity.LOGON_MD5) + "-" + objEntity.AUTHORIZED_AGENT.ToLower());
+				_Entity.LOGON_MD5 = ZString.ComputeHash(ZString.ComputeHash(_Entity.LOGON_MD5) + "-" + _Entity.AUTHORIZED_AGENT.ToLower());
 			}
 
 			CriteriaRetrieve objCriteria = new CriteriaRetrieve(typeof(ZNAGENTMEntity));
@@ -509,6 +509,7 @@ namespace Ixlelin.UserPanel {
 			objCondition = objRetrieveEntity.NewCondition();
 			objCondition.Equals("LOGON_ID", _Entity.LOGON_ID);
 			objCondition.Equals("AUTHORIZED_AGENT", _Entity.AUTHORIZED_AGENT);
+			_DataPermission.TABLE_NAME = "ZNAGENTM";
 			_DataPermission.UpdateCondition(objCondition);
 			EntityObject objEntity = Trans.RetrieveEntity(objRetrieveEntity);
 			#endregion

@@ -70,13 +70,12 @@ namespace Ixlelin.UserPanel
                 }
                 else
                 {
-                    // With no column chosen the lookup falls back to AUTHORIZED_AGENT, but the
-                    // panel context then stores the lookup text itself as the column, not the
-                    // column name.
+                    // With no column chosen the lookup falls back to AUTHORIZED_AGENT, and the
+                    // panel context stores that column, so ACTIVETAB searches it again.
                     _XEventArgs.Data["LOOKUP_DATA"] = _UID02154AV.ZZLookup;
                     _XEventArgs.Data["LOOKUP_COLUMN_NAME"] = "AUTHORIZED_AGENT";
                     _UID02154AV.ZZPanels["UID02154A", "lookup"] = _UID02154AV.ZZLookup;
-                    _UID02154AV.ZZPanels["UID02154A", "column"] = _UID02154AV.ZZLookup;
+                    _UID02154AV.ZZPanels["UID02154A", "column"] = "AUTHORIZED_AGENT";
                 }
             }
             else if (cDefined_Code == "PICKUP")
