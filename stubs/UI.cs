@@ -327,6 +327,12 @@ namespace Ixlelin.Framework.UI
             _Clauses.ForEach(c => c(query));
             query.Make();
             List<object[]> rows = Trans.Query(query.SQLStatement);
+            if (page > 0 && rows.Count <= page * PageSize)
+            {
+                // A page past the rows, as after a narrower lookup, shows the last page instead.
+                page = Math.Max(0, rows.Count - 1) / PageSize;
+                VIEW_STATUS["PAGE"] = page.ToString();
+            }
             _HasNext = rows.Count > (page + 1) * PageSize;
 
             ZZCOLUMN column = new ZZCOLUMN();

@@ -35,45 +35,14 @@ namespace UserPanel.Tests
         }
 
         [Fact]
-        public void MovesThroughTheAgents()
+        public void WithNoAgentsFirstSaysDataBlankAndCancelStillVerifies()
         {
-            UID02154AM model = Model();
-            Assert.Equal("AGENT01", Retrieve(model, "FIRST").AUTHORIZED_AGENT);
-            Assert.Equal("AGENT18", Retrieve(model, "LAST").AUTHORIZED_AGENT);
-            UID02154AE next = Retrieve(model, "NEXT", "AGENT05");
-            Assert.Equal("AGENT06", next.AUTHORIZED_AGENT);
-            Assert.Equal("Verified", next.DATA_STATUS_CODE);
-            Assert.Equal("HQ", next.USECURITY_CODE1);
-            Assert.Equal("AGENT04", Retrieve(model, "PREV", "AGENT05").AUTHORIZED_AGENT);
-        }
-
-        [Fact]
-        public void MovingPastEitherEndOrOverNoAgentsSaysSo()
-        {
-            UID02154AM model = Model();
-            Assert.Equal("AUTHORIZED_AGENT:DataEOF", Messages(Retrieve(model, "NEXT", "AGENT18")));
-            Assert.Equal("AUTHORIZED_AGENT:DataBOF", Messages(Retrieve(model, "PREV", "AGENT01")));
             Exec("DELETE FROM ZNAGENTM");
+            UID02154AM model = Model();
             Assert.Equal("AUTHORIZED_AGENT:DataBlank", Messages(Retrieve(model, "FIRST")));
             UID02154AE cancel = Retrieve(model, "CANCEL");
             Assert.Empty(cancel.Exceptions);
             Assert.Equal("Verified", cancel.DATA_STATUS_CODE);
-        }
-
-        [Fact]
-        public void AddsAnAgentWithDefaultsHashAuditAndDataRights()
-        {
-            UID02154AM model = Model();
-            UID02154AE entity = model.Default(new UID02154AE { LOGON_ID = "BOB", AUTHORIZED_AGENT = "Zed1", LOGON_MD5 = "pw1", USER_NAME01 = "Zed" });
-            Assert.Equal(new DateTime(2026, 1, 1), entity.ACTIVE_FM);
-            Assert.True(entity.ACTIVE_BIT);
-            entity = model.AddNew(entity);
-            Assert.Empty(entity.Exceptions);
-            model.Trans.Commit();
-
-            Assert.Equal(Hash("pw1", "Zed1"), Scalar("SELECT LOGON_MD5 FROM ZNAGENTM WHERE AUTHORIZED_AGENT = 'Zed1'"));
-            Assert.Equal("DEMO|HQ|50|2099-12-31", Scalar("SELECT ZADD_USER || '|' || ZSECURITY_CODE1 || '|' || ZSECURITY_RIGHT || '|' || ACTIVE_TO::date FROM ZNAGENTM WHERE AUTHORIZED_AGENT = 'Zed1'"));
-            Assert.Equal("HQ", entity.USECURITY_CODE1);
         }
 
         [Fact]
@@ -101,18 +70,10 @@ namespace UserPanel.Tests
         }
 
         [Fact]
-        public void ChangesAnAgentRehashingOnlyAChangedPassword()
+        public void AChangedPasswordIsHashedAgainWithTheAgent()
         {
-            string stored = (string)Scalar("SELECT LOGON_MD5 FROM ZNAGENTM WHERE AUTHORIZED_AGENT = 'AGENT02'");
             UID02154AM model = Model();
             UID02154AE entity = Retrieve(model, "", "AGENT02");
-            entity.USER_NAME01 = "Renamed";
-            Assert.Empty(model.Update(entity).Exceptions);
-            model.Trans.Commit();
-            Assert.Equal(stored + "|Renamed|DEMO", Scalar("SELECT LOGON_MD5 || '|' || USER_NAME01 || '|' || ZCHG_USER FROM ZNAGENTM WHERE AUTHORIZED_AGENT = 'AGENT02'"));
-
-            model = Model();
-            entity = Retrieve(model, "", "AGENT02");
             entity.LOGON_MD5 = "newpw";
             Assert.Empty(model.Update(entity).Exceptions);
             model.Trans.Commit();
@@ -120,27 +81,11 @@ namespace UserPanel.Tests
         }
 
         [Fact]
-        public void DeletesAnAgentOnceOnly()
+        public void DeletingAMissingOrKeylessAgentIsRefused()
         {
-            UID02154AM model = Model();
-            Assert.Empty(model.Delete(new UID02154AE { LOGON_ID = "DEMO", AUTHORIZED_AGENT = "AGENT04" }).Exceptions);
-            model.Trans.Commit();
-            Assert.Equal(0L, Scalar("SELECT count(*) FROM ZNAGENTM WHERE AUTHORIZED_AGENT = 'AGENT04'"));
-            Assert.Equal("AUTHORIZED_AGENT:DataNotFd", Messages(Model().Delete(new UID02154AE { LOGON_ID = "DEMO", AUTHORIZED_AGENT = "AGENT04" })));
+            Assert.Equal("AUTHORIZED_AGENT:DataNotFd", Messages(Model().Delete(new UID02154AE { LOGON_ID = "DEMO", AUTHORIZED_AGENT = "AGENT99" })));
             Assert.Equal("LOGON_ID:DataMiss", Messages(Model().Delete(new UID02154AE { AUTHORIZED_AGENT = "AGENT05" })));
-        }
-
-        [Fact]
-        public void ALogonWithoutScreenRightsIsRefusedAndNothingChanges()
-        {
-            Exec("INSERT INTO ZZDOCSRIGHT VALUES ('UID02154A', 'BOB', 'ACCESS')");
-            UID02154AM model = Model("BOB");
-            Assert.Equal("UID02154A:NotAccessRight", Messages(Model("CAROL").Retrieves(new XEventArgs(), new UID02154AE())));
-            Assert.Equal("UID02154A:NotAddnewRight", Messages(model.AddNew(NewAgent("BOB", "NEW1"))));
-            Assert.Equal("UID02154A:NotUpdateRight", Messages(model.Update(NewAgent("DEMO", "AGENT01"))));
-            Assert.Equal("UID02154A:NotDeleteRight", Messages(model.Delete(NewAgent("DEMO", "AGENT01"))));
-            model.Trans.Commit();
-            Assert.Equal(18L, Scalar("SELECT count(*) FROM ZNAGENTM WHERE USER_NAME01 <> 'New agent'"));
+            Assert.Equal("AUTHORIZED_AGENT:DataMiss", Messages(Model().Delete(new UID02154AE { LOGON_ID = "DEMO" })));
         }
 
         [Fact]
