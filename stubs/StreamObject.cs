@@ -179,8 +179,7 @@ namespace Dot.StreamObject
         public void RetrieveEntity(EntityObject entity)
         {
             var mappings = AttributeMapping.Of(entity.GetType());
-            string sql = "SELECT " + string.Join(", ", mappings.Select(m => Quote(m.Value.ColumnName)))
-                + " FROM " + Quote(mappings[0].Value.TableName) + " WHERE " + KeyClause(entity, mappings);
+            string sql = SelectFrom(mappings) + " WHERE " + KeyClause(entity, mappings);
             List<object[]> rows = Query(sql, 1);
             entity.Verified = rows.Count > 0;
             if (entity.Verified)
@@ -248,8 +247,7 @@ namespace Dot.StreamObject
         private List<EntityObject> Retrieve(Type type, string whereAndOrder, int top)
         {
             var mappings = AttributeMapping.Of(type);
-            string sql = "SELECT " + string.Join(", ", mappings.Select(m => Quote(m.Value.ColumnName)))
-                + " FROM " + Quote(mappings[0].Value.TableName) + whereAndOrder + (top > 0 ? " LIMIT " + top : "");
+            string sql = SelectFrom(mappings) + whereAndOrder + (top > 0 ? " LIMIT " + top : "");
             List<EntityObject> result = new List<EntityObject>();
             foreach (object[] row in Query(sql))
             {
@@ -259,6 +257,11 @@ namespace Dot.StreamObject
                 result.Add(entity);
             }
             return result;
+        }
+
+        private static string SelectFrom(List<KeyValuePair<PropertyInfo, AttributeMapping>> mappings)
+        {
+            return "SELECT " + string.Join(", ", mappings.Select(m => Quote(m.Value.ColumnName))) + " FROM " + Quote(mappings[0].Value.TableName);
         }
 
         /// <summary>Sets the mapped properties from a row; a NULL leaves the property as it was.</summary>
