@@ -259,7 +259,7 @@ namespace Ixlelin.UserPanel
             catch (LogisticException ex)
             {
                 // Business errors are added to the view so they are displayed; other exceptions
-                // are only traced and the user sees no message.
+                // are added below under the screen's name with their message.
                 _UID02154AV.Exceptions.Add(ex);
                 ZZTrace.Error(ZFILE_NAME, ex);
                 try
@@ -275,6 +275,7 @@ namespace Ixlelin.UserPanel
             }
             catch (Exception ex)
             {
+                _UID02154AV.Exceptions.Add(new LogisticException("UID02154A", ex.Message));
                 ZZTrace.Error(ZFILE_NAME, ex);
                 try
                 {

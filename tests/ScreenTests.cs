@@ -56,7 +56,10 @@ namespace UserPanel.Tests
             string hash = ZString.ComputeHash(ZString.ComputeHash("pw") + "-agent05a");
             Assert.Equal(hash + "|Bob's agent|DEMO|HQ|50", Scalar("SELECT LOGON_MD5 || '|' || USER_NAME01 || '|' || ZADD_USER || '|' || ZSECURITY_CODE1 || '|' || ZSECURITY_RIGHT FROM ZNAGENTM WHERE AUTHORIZED_AGENT = 'AGENT05A'"));
 
-            page = page.Post("RETRIEVE", "UPDATE").Post("SAVE", "VIEW", "", "Txt_ZNAGENTM_USER_NAME01", "Renamed");
+            page = page.Post("RETRIEVE", "UPDATE");
+            Exec("ALTER TABLE ZNAGENTM ADD CHECK (ACTIVE_TO >= ACTIVE_FM)");
+            Assert.StartsWith("Authorised agents: 23514", page.Post("SAVE", "VIEW", "", "Txt_ZNAGENTM_ACTIVE_TO", "2025-12-31").Messages.Single());
+            page = page.Post("SAVE", "VIEW", "", "Txt_ZNAGENTM_USER_NAME01", "Renamed");
             Assert.Equal(hash + "|Renamed|DEMO", Scalar("SELECT LOGON_MD5 || '|' || USER_NAME01 || '|' || ZCHG_USER FROM ZNAGENTM WHERE AUTHORIZED_AGENT = 'AGENT05A'"));
 
             page = page.Post("DELETE");
