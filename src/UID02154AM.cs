@@ -448,10 +448,6 @@ namespace Ixlelin.UserPanel {
 				ZZTrace.Error(ZFILE_NAME, "123456 " + _Entity.AUTHORIZED_AGENT);
 			}
 
-			if (objEntity.LOGON_MD5 != _Entity.LOGON_MD5) {
-				_Entity.LOGON_MD5 = ZString.ComputeHash(ZString.ComputeHash(_Entity.LOGON_MD5) + "-" + _Entity.AUTHORIZED_AGENT.ToLower());
-			}
-
 			CriteriaRetrieve objCriteria = new CriteriaRetrieve(typeof(ZNAGENTMEntity));
 			objCondition = objCriteria.NewCondition();
 			objCondition.Equals("AUTHORIZED_AGENT", _Entity.AUTHORIZED_AGENT);
@@ -468,6 +464,10 @@ namespace Ixlelin.UserPanel {
 			{throw new LogisticException("AUTHORIZED_AGENT", "DataExist", _Entity.AUTHORIZED_AGENT);}
 
 
+
+			if (objEntity.LOGON_MD5 != _Entity.LOGON_MD5) {
+				_Entity.LOGON_MD5 = ZString.ComputeHash(ZString.ComputeHash(_Entity.LOGON_MD5) + "-" + _Entity.AUTHORIZED_AGENT.ToLower());
+			}
 
 			objEntity.LOGON_ID = _Entity.LOGON_ID;
 			objEntity.AUTHORIZED_AGENT = _Entity.AUTHORIZED_AGENT;

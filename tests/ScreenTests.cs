@@ -51,7 +51,7 @@ namespace UserPanel.Tests
             page = page.Post("SAVE", "VIEW", "", "Txt_ZNAGENTM_USER_NAME01", "Bob's agent");
             Assert.Equal(new[] { "Agent: is already used (AGENT01)" }, page.Messages);
             Assert.Equal("ADDNEW", page.Fields["ZZVIEW_STATUS_CODE"]);
-            page = page.Post("SAVE", "VIEW", "", "Txt_ZNAGENTM_AUTHORIZED_AGENT", "AGENT05A", "Txt_ZNAGENTM_LOGON_MD5", "pw");
+            page = page.Post("SAVE", "VIEW", "", "Txt_ZNAGENTM_AUTHORIZED_AGENT", "AGENT05A");
             Assert.Equal("VIEW", page.Fields["ZZVIEW_STATUS_CODE"]);
             string hash = ZString.ComputeHash(ZString.ComputeHash("pw") + "-agent05a");
             Assert.Equal(hash + "|Bob's agent|DEMO|HQ|50", Scalar("SELECT LOGON_MD5 || '|' || USER_NAME01 || '|' || ZADD_USER || '|' || ZSECURITY_CODE1 || '|' || ZSECURITY_RIGHT FROM ZNAGENTM WHERE AUTHORIZED_AGENT = 'AGENT05A'"));
