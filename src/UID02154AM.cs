@@ -157,7 +157,7 @@ namespace Ixlelin.UserPanel {
 
             QueryRows objRows = new QueryRows(Trans);
 			objRows.CommandText = objQLite.SQLStatement;
-			objRows.Top = 10;
+			objRows.Top = objSQLStatement.Restrict;
 			objRows.Open();
 
 			Wxf objWxf = new Wxf();

@@ -116,6 +116,7 @@ namespace UserPanel.Tests
             Wxf rows = model.Search(args, new UID02154AE()).Wxf;
             Assert.Equal(new[] { "AGENT03", "AGENT06", "AGENT09", "AGENT12", "AGENT15", "AGENT18" }, rows.Rows.Select(r => r["AUTHORIZED_AGENT"]).Cast<string>());
             Assert.Equal(new UID02154AE { LOGON_ID = "ALICE", AUTHORIZED_AGENT = "AGENT03" }.PK_DATA, rows.Rows[0]["PK_DATA"]);
+            Assert.Equal(13, model.Search(new XEventArgs { Top = 12 }, new UID02154AE()).Wxf.Rows.Count);
 
             List<UID02154AE> verified = model.Verify(new List<UID02154AE> { NewAgent(" BOB ", " A1 "), NewAgent("NOBODY", "A2") });
             Assert.Equal("BOB|A1|", verified[0].LOGON_ID + "|" + verified[0].AUTHORIZED_AGENT + "|" + Messages(verified[0]));
